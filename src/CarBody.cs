@@ -1,0 +1,6 @@
+using UnityEngine;
+/// <summary>
+/// This component has no members; it only marks the car body object.
+/// </summary>
+public class CarBody : MonoBehaviour {
+}

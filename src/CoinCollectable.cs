@@ -1,0 +1,8 @@
+using Core.Audio;
+using Core.Managers;
+using UnityEngine;
+/// <summary>
+/// This component has no members, so touching it collects nothing yet.
+/// </summary>
+public class CoinCollectable : MonoBehaviour {
+}
