@@ -1,5 +1,4 @@
 using Core.Audio;
-using Core.Managers;
 using UnityEngine;
 /// <summary>
 /// This component has no members, so touching it collects nothing yet.

@@ -27,10 +27,24 @@ public class RateAppManager : MonoSingleton<RateAppManager>, MenuObserver.IDeleg
     private ScreenID m_popupScreen = ScreenID.CHALLENGES_SCREEN;
     
     protected override void Init () {
+        ReadInSettings();
+        EvrarioEvents.GameSettingsUpdated += HandleRecievedGameSettings;
     }
 
     public void SetPopupScreen(ScreenID screen) {
         m_popupScreen = screen;
+    }
+
+    private void ReadInSettings() {
+        string path = Path.Combine(Application.persistentDataPath, RateAppManager.SAVE_FILE);
+        if (!File.Exists(path)) {
+            return;
+        }
+
+        Hashtable settings = JSON.JsonDecode<Hashtable>(File.ReadAllText(path));
+        m_appReviewed = (bool)settings[RateAppManager.APP_REVIEWED];
+        m_appRatedPositiveNotNow = (bool)settings[RateAppManager.APP_RATED_POSITIVE];
+        m_sessionsSinceRatingNotNow = Convert.ToInt32(settings[RateAppManager.SESSIONS_SINCE_RATING_NOT_NOW_KEY]);
     }
 
     private void WriteOutSettings() {
