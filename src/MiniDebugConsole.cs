@@ -44,7 +44,10 @@ public class MiniDebugConsole : MonoBehaviour
 
     void OnDestroy()
     {
-        s_currentInstance = null;
+        if (s_currentInstance == this)
+        {
+            s_currentInstance = null;
+        }
     }
 
     // Private member functions

@@ -68,4 +68,14 @@ public class TweenAndConsoleTests : SceneTest
         console.OnPressedUp();
         Assert.Equal("Outro", console.GetComponent<Animator>().currentState);
     }
+
+    [Fact]
+    public void DestroyingAnOlderConsoleKeepsLoggingToTheNewerOne()
+    {
+        MiniDebugConsole older = ExampleScene.BuildConsole(2);
+        MiniDebugConsole newer = ExampleScene.BuildConsole(2);
+        Object.Destroy(older.gameObject);
+        MiniDebugConsole.Log("still here");
+        Assert.Equal("1>still here", newer.GetComponentInChildren<Text>().text);
+    }
 }
