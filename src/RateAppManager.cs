@@ -217,26 +217,20 @@ public class RateAppManager : MonoSingleton<RateAppManager>, MenuObserver.IDeleg
     #endregion
 
     public void Notify(object data) {
-        bool doNotify = false;
-
         // Set the trigger triggered
         if (data != null)
             ((TriggerGroup)data).triggered = true;
 
         // Check if the whole event can be already triggered
-        bool anyFail = true;
+        bool allTriggered = true;
         for (int i = 0; i < m_triggers.Length; i++) {
             if (!m_triggers[i].triggered) {
-                anyFail = false;
+                allTriggered = false;
             }
         }
 
         // Trigger only if all interest groups were triggered
-        if (anyFail) {
-            doNotify = true;
-        }
-
-        if (doNotify) {
+        if (allTriggered) {
             SendShowRateAppEvent();
 
             // Reset all interests
