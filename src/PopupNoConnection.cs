@@ -61,7 +61,7 @@ public class PopupNoConnection : PopupBase
             // silently.
             if (textsArr[i].name== "TextHeader")
             {
-                textsArr[i].GetComponent<Text>().text = "无广告";
+                textsArr[i].text = "无广告";
             }
         }
     }
