@@ -105,7 +105,7 @@ public class GraphicUtils
 		while (actualTime < duration) {
 			actualTime += Time.deltaTime;
 			if (actualTime > duration) {
-				transform.position = new Vector3 (targetPosition.x, targetPosition.y, targetPosition.z);
+				transform.position = targetPosition;
 			} else {
 				float x = easef (actualTime, initialPosition.x, targetPosition.x - initialPosition.x, duration);
 				float y = easef (actualTime, initialPosition.y, targetPosition.y - initialPosition.y, duration);
@@ -135,7 +135,7 @@ public class GraphicUtils
 		while (actualTime < duration) {
 			actualTime += Time.deltaTime;
 			if (actualTime > duration) {
-				transform.position = new Vector3 (targetPosition.x, targetPosition.y, targetPosition.z);
+				transform.position = targetPosition;
 			} else {
 				// The curve is sampled on normalised time, 0 to 1; e.g. 0.5 s into a 2 s move
 				// gives 0.25.
@@ -168,7 +168,7 @@ public class GraphicUtils
 		while (actualTime < duration) {
 			actualTime += Time.deltaTime;
 			if (actualTime > duration) {
-				transform.localPosition = new Vector3 (targetPosition.x, targetPosition.y, targetPosition.z);
+				transform.localPosition = targetPosition;
 			} else {
 				float x = easef (actualTime, initialPosition.x, targetPosition.x - initialPosition.x, duration);
 				float y = easef (actualTime, initialPosition.y, targetPosition.y - initialPosition.y, duration);
@@ -198,7 +198,7 @@ public class GraphicUtils
 			actualTime += Time.deltaTime;
 			// All four channels, alpha included, snap to the target on the overshooting frame.
 			if (actualTime > duration) {
-				graphic.color = new Color (targetColor.r, targetColor.g, targetColor.b, targetColor.a);
+				graphic.color = targetColor;
 			} else {				
 				float r = easef (actualTime, initialColor.r, targetColor.r - initialColor.r, duration);
 				float g = easef (actualTime, initialColor.g, targetColor.g - initialColor.g, duration);
